@@ -31,9 +31,7 @@ public static class Programa
         Console.WriteLine($"J1 pulou: velocidade vertical {corpo1.velocity.y:F2}");
         jogo.Quadros(60);
 
-        Apertar(jogo, "DispararJ1");
-        Console.WriteLine($"J1 disparou: projéteis restantes {personagem1.ProjeteisRemanescentes()}");
-        EsperarAcerto(jogo, personagem2);
+        Disparar(jogo, personagem1, personagem2);
 
         Apertar(jogo, "CancelarJ1");
         jogo.Quadros(3);
@@ -45,9 +43,7 @@ public static class Programa
         Console.WriteLine($"J1 continuou: timeScale {Time.timeScale}");
 
         jogo.Quadros(5);
-        Apertar(jogo, "DispararJ1");
-        Console.WriteLine($"J1 disparou: projéteis restantes {personagem1.ProjeteisRemanescentes()}");
-        EsperarAcerto(jogo, personagem2);
+        Disparar(jogo, personagem1, personagem2);
 
         for (int i = 0; i < 200 && SceneManager.GetActiveScene().name != "Finalizar"; i++) jogo.Quadro();
         Console.WriteLine($"Cena carregada: {SceneManager.GetActiveScene().name}");
@@ -64,8 +60,10 @@ public static class Programa
         jogo.Quadro();
     }
 
-    private static void EsperarAcerto(Hospedeiro jogo, GerenciarPersonagem alvo)
+    private static void Disparar(Hospedeiro jogo, GerenciarPersonagem atirador, GerenciarPersonagem alvo)
     {
+        Apertar(jogo, "DispararJ1");
+        Console.WriteLine($"J1 disparou: projéteis restantes {atirador.ProjeteisRemanescentes()}");
         float vida = alvo.vida;
         for (int i = 0; i < 100 && alvo.vida == vida; i++) jogo.Quadro();
         Console.WriteLine($"J2 foi atingido: vida {alvo.vida}");
