@@ -35,8 +35,7 @@ public class Adicionar_Peixes : MonoBehaviour
 
     public void AdicionarPeixe(){
         
-        GameObject peixeInstanciado = Instantiate(peixe, posicaoInicialPeixes, Quaternion.identity);//cria o peixe que vai ser adicionado
-        peixeInstanciado.transform.SetParent(this.transform);//Mete o novo peixe como filho desse nadador
+        ReporPeixe();
         if(!cheio){
             if(peixesEmCena < numeroPeixes){
                 peixesEmCena ++;
@@ -46,6 +45,12 @@ public class Adicionar_Peixes : MonoBehaviour
                 CancelInvoke("AdicionarPeixe");
             }
         }
+    }
+
+    // A fish that crossed is replaced here, without counting toward numeroPeixes.
+    public void ReporPeixe(){
+        GameObject peixeInstanciado = Instantiate(peixe, posicaoInicialPeixes, Quaternion.identity);//cria o peixe que vai ser adicionado
+        peixeInstanciado.transform.SetParent(this.transform);//Mete o novo peixe como filho desse nadador
     }
 
 }

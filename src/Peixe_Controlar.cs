@@ -178,7 +178,7 @@ public class Peixe_Controlar : MonoBehaviour
         if (Atravessou())
         {
             // The manager is asked for a replacement before this fish is destroyed.
-            gerente.AdicionarPeixe();
+            gerente.ReporPeixe();
             Destroy(gameObject);
         }
     }

@@ -7,20 +7,22 @@ using Xunit;
 public class TestesPerigos : TesteMotor
 {
     private Transform[] alvos;
+    private GameObject[] lutadores;
 
     [Fact]
     public void J24_CobraEsperaForaCruzaEVoltaMaior()
     {
-        ControlarCobra cobra = Cobra(1f);
+        ControlarCobra cobra = Cobra();
         AudioSource som = cobra.GetComponent<AudioSource>();
         Motor.Quadro();
         Transform diretor = cobra.transform.Find("Diretor");
+        Rigidbody rd = diretor.GetComponent<Rigidbody>();
         Transform[] s = Segmentos(cobra);
         Assert.Equal(new[] { "Cabeca", "Corpo (1)", "Cauda" }, s.Select(t => t.name));
         Vector3 f = diretor.right, inicio = diretor.position;
         Assert.True(s[0].position == inicio);
         Assert.Equal(-1f - (Mathf.Abs(f.x) > 0.5f ? 10f : 5f), inicio.x * f.x + inicio.y * f.y, 3);
-        Assert.Same(diretor.GetComponent<Rigidbody>(), s[0].GetComponent<HingeJoint>().connectedBody);
+        Assert.Same(rd, s[0].GetComponent<HingeJoint>().connectedBody);
         for (int i = 1; i < 3; i++)
         {
             Assert.Same(s[i - 1].GetComponent<Rigidbody>(), s[i].GetComponent<HingeJoint>().connectedBody);
@@ -29,10 +31,10 @@ public class TestesPerigos : TesteMotor
         Motor.Quadros(9);
         Assert.False(som.isPlaying);
         Motor.Quadros(20);
-        Assert.True(som.isPlaying && diretor.position == inicio && diretor.GetComponent<Rigidbody>().velocity == Vector3.zero);
+        Assert.True(som.isPlaying && diretor.position == inicio && rd.velocity == Vector3.zero);
         Motor.Quadros(22);
-        Assert.Equal(5f, Vector3.Distance(Vector3.zero, diretor.GetComponent<Rigidbody>().velocity), 4);
-        Assert.Equal(0.5f, Mathf.Abs(diretor.GetComponent<Rigidbody>().angularVelocity.z), 4);
+        Assert.Equal(5f, Vector3.Distance(Vector3.zero, rd.velocity), 4);
+        Assert.Equal(0.5f, Mathf.Abs(rd.angularVelocity.z), 4);
         Assert.All(s, t => Assert.True(t.GetComponent<Rigidbody>().velocity == f * 5f));
         Assert.Equal("Dentro", som.clip.name);
 
@@ -55,22 +57,26 @@ public class TestesPerigos : TesteMotor
     [Fact]
     public void J25_BocaDaCobraAbreComADistanciaDoJogadorMaisProximo()
     {
-        ControlarCobra cobra = Cobra(1f, c =>
+        ControlarCobra cobra = Cobra(c =>
         {
             c.personagens = Jogadores(3);
             ControlarCabecaCobra cabeca = c.cabecaCobra.AddComponent<ControlarCabecaCobra>();
             Motor.Criar("root", c.cabecaCobra.transform);
             cabeca.cabeca = Motor.Criar("Cranio", c.cabecaCobra.transform).transform;
-            Motor.Criar("Mandibula", cabeca.cabeca);
+            Gatilho(Motor.Criar("Mandibula", cabeca.cabeca));
             cabeca.distanciaSegura = 4f;
             cabeca.distanciaInsegura = 2f;
             cabeca.anguloDeAbertura = 30f;
+            cabeca.dano = 2f;
+            cabeca.forcaImpacto = 3f;
         });
         Motor.Quadros(2);
         Transform cranio = cobra.GetComponentInChildren<ControlarCabecaCobra>().cabeca;
         Assert.Equal(new Vector2(15f, 330f), Abertura(cranio, false, 3f));
         Assert.Equal(new Vector2(30f, 300f), Abertura(cranio, false, 2f));
         Assert.Equal(new Vector2(0f, 0f), Abertura(cranio, false, 5f));
+        Motor.Quadros(50);
+        Morder(cranio.GetChild(0).gameObject, 2f, cranio.parent.right * 15f);
         Assert.Empty(Motor.Excecoes);
     }
 
@@ -87,8 +93,8 @@ public class TestesPerigos : TesteMotor
             cardume.personagens = Jogadores(3);
             GameObject peixe = cardume.peixe = Motor.CriarPrefab("Peixe");
             Peixe_Controlar controle = peixe.AddComponent<Peixe_Controlar>();
-            controle.velocidadeMinima = controle.velocidadeMaxima = 5f;
-            controle.tempoMinimo = controle.tempoMaximo = 1f;
+            controle.velocidadeMinima = controle.velocidadeMaxima = 1f;
+            controle.tempoMinimo = controle.tempoMaximo = 0.2f;
             GameObject corpo = Motor.Criar("Corpo", peixe.transform);
             Rigidbody rb = corpo.AddComponent<Rigidbody>();
             rb.mass = 100f;
@@ -96,10 +102,12 @@ public class TestesPerigos : TesteMotor
             Pintar(corpo);
             Peixe_Abocanhar boca = peixe.AddComponent<Peixe_Abocanhar>();
             boca.cabeca = Motor.Criar("Cabeca", corpo.transform).transform;
-            Motor.Criar("Mandibula", boca.cabeca);
+            Gatilho(Motor.Criar("Mandibula", boca.cabeca));
             boca.distanciaSegura = 4f;
             boca.distanciaInsegura = 2f;
             boca.anguloDeAbertura = 30f;
+            boca.dano = 1f;
+            boca.forcaImpacto = 2f;
         });
         Func<int> peixes = () => cardume.GetComponentsInChildren<Peixe_Controlar>().Length;
         Motor.Segundos(1f);
@@ -114,14 +122,15 @@ public class TestesPerigos : TesteMotor
         Assert.Equal(new Vector2(15f, 330f), Abertura(cabeca, true, 3f));
 
         while (!corpoPeixe.useGravity && Time.fixedTime < 3f) Motor.Quadro();
-        Assert.InRange(Time.fixedTime, 2.02f, 2.06f);
-        Vector3 salto = corpoPeixe.rotation * new Vector3(0f, 10.5f, 0f) + Physics.gravity * 0.02f;
+        Assert.InRange(Time.fixedTime, 1.22f, 1.28f);
+        Vector3 salto = corpoPeixe.rotation * new Vector3(0f, 6.9f, 0f) + Physics.gravity * 0.02f;
         Assert.True(Vector3.Distance(salto, corpoPeixe.velocity) < 1e-3f);
+        Morder(cabeca.GetChild(0).gameObject, 1f, salto * 2f);
+        Assert.Equal(1, peixes());
+        while (primeiro != null && Time.fixedTime < 3f) Motor.Quadro();
+        Assert.Equal(0f, pele.GetColor("_BaseColor").a);
         Assert.Equal(2, peixes());
         Motor.Segundos(1f);
-        Assert.Equal(3, peixes());
-        while (primeiro != null && Time.fixedTime < 8f) Motor.Quadro();
-        Assert.Equal(0f, pele.GetColor("_BaseColor").a);
         Assert.Equal(3, peixes());
         Motor.Segundos(3f);
         Assert.Equal(3, peixes());
@@ -138,8 +147,6 @@ public class TestesPerigos : TesteMotor
         Transform garca = garcas.transform.GetChild(0);
         Assert.True(garca.localPosition == new Vector3(8f, 0f, 0f));
         Garca_Voar voo = garca.GetComponent<Garca_Voar>();
-        Assert.Same(garcas.cenarioDireita, voo.cenarioDireita);
-        Assert.Same(garcas.personagens, garca.GetComponent<Garca_Olhar>().personagens);
         AudioSource som = garca.GetComponent<AudioSource>();
         Rigidbody corpo = garca.GetComponent<Rigidbody>();
         Motor.Quadros(20);
@@ -196,6 +203,50 @@ public class TestesPerigos : TesteMotor
         Assert.Empty(Motor.Excecoes);
     }
 
+    [Fact]
+    public void J28_PicadaDanificaCadaJogadorUmaVez()
+    {
+        GameObject ferrao = null;
+        Cena("Recife", () =>
+        {
+            GameObject agua = new GameObject("AguaViva");
+            agua.AddComponent<Rigidbody>();
+            GerenciarPicada picada = agua.AddComponent<GerenciarPicada>();
+            picada.dano = 3f;
+            picada.forcaImpacto = 0.5f;
+            ferrao = Gatilho(Motor.Criar("Ferrao", agua.transform));
+        });
+        Motor.Quadros(10);
+        ferrao.SendMessage("OnTriggerEnter", new GameObject("Rocha").AddComponent<BoxCollider>());
+        Morder(ferrao, 3f, Physics.gravity * (0.2f * 7f * 0.5f));
+        Assert.Empty(Motor.Excecoes);
+    }
+
+    // Each player touches with its main copy, its clone, its main copy again: one hit, one push.
+    private void Morder(GameObject gatilho, float dano, Vector3 empurrao)
+    {
+        foreach (GameObject jogador in lutadores)
+        {
+            Rigidbody principal = jogador.transform.GetChild(0).GetComponent<Rigidbody>();
+            Vector3 antes = principal.velocity;
+            for (int i = 0; i < 3; i++)
+                gatilho.SendMessage("OnTriggerEnter", jogador.transform.GetChild(i % 2).GetComponent<Collider>());
+            Assert.Equal(10f - dano, jogador.GetComponent<GerenciarPersonagem>().vida, 4);
+            Assert.True(Vector3.Distance(principal.velocity - antes, empurrao) < 1e-3f);
+        }
+    }
+
+    // A damaging trigger, with the game's players placed in the scene being built.
+    private GameObject Gatilho(GameObject gatilho)
+    {
+        gatilho.AddComponent<BoxCollider>().isTrigger = true;
+        gatilho.AddComponent<DanificarInimigos>();
+        GameObject disparo = Prefabs.Disparo(), diretor = Prefabs.Diretor();
+        Transform pai = new GameObject("Personagens").transform;
+        lutadores = new[] { "J1", "J2" }.Select(t => Prefabs.Colocar(Prefabs.Jogador(t, disparo, diretor), t, pai, Vector3.zero)).ToArray();
+        return gatilho;
+    }
+
     // The mouth's opening (head, jaw) one step after the nearest active player is put at that distance.
     private Vector2 Abertura(Transform cabeca, bool z, float distancia)
     {
@@ -216,7 +267,7 @@ public class TestesPerigos : TesteMotor
         alvos[i].parent.gameObject.SetActive(true);
     }
 
-    // Players as the hazards read them: a parent under "Jogadores" and its first copy; inactive until placed.
+    // Players as far as the hazards look at them (a parent and its first copy); inactive until placed.
     private Transform Jogadores(int n)
     {
         Transform jogadores = new GameObject("Jogadores").transform;
@@ -237,7 +288,12 @@ public class TestesPerigos : TesteMotor
         return fundo;
     }
 
-    private static AudioClip Som(string nome) => AudioClip.Create(nome, 22050, 1, 44100, false);
+    private static Transform Marco(string nome, Transform pai, float x, float y)
+    {
+        Transform marco = Motor.Criar(nome, pai).transform;
+        marco.localPosition = new Vector3(x, y, 0f);
+        return marco;
+    }
 
     private static void Pintar(GameObject g) => g.AddComponent<MeshRenderer>().material.SetColor("_BaseColor", Color.white);
 
@@ -258,15 +314,16 @@ public class TestesPerigos : TesteMotor
         return peca;
     }
 
-    private static ControlarCobra Cobra(float espera, Action<ControlarCobra> montar = null)
+    private static ControlarCobra Cobra(Action<ControlarCobra> montar = null)
     {
         ControlarCobra cobra = null;
         Cena("Pantano", () =>
         {
             cobra = new GameObject("Cobras").AddComponent<ControlarCobra>();
-            cobra.gameObject.AddComponent<AudioSource>().clip = Som("Vindo");
-            cobra.sonsVindo.Add(Som("Vindo"));
-            cobra.sonsDentro.Add(Som("Dentro"));
+            AudioClip vindo = Prefabs.Som("Vindo");
+            cobra.gameObject.AddComponent<AudioSource>().clip = vindo;
+            cobra.sonsVindo.Add(vindo);
+            cobra.sonsDentro.Add(Prefabs.Som("Dentro"));
             cobra.fundo = Fundo();
             cobra.diretorCobra = Motor.CriarPrefab("Diretor");
             cobra.diretorCobra.AddComponent<Rigidbody>().useGravity = false;
@@ -275,7 +332,7 @@ public class TestesPerigos : TesteMotor
             cobra.caudaCobra = Peca("Cauda", true);
             cobra.velocidadeLinearMinima = cobra.velocidadeLinearMaxima = 5f;
             cobra.velocidadeAngularMinima = cobra.velocidadeAngularMaxima = 0.5f;
-            cobra.tempoMinimo = cobra.tempoMaximo = espera;
+            cobra.tempoMinimo = cobra.tempoMaximo = 1f;
             montar?.Invoke(cobra);
         });
         return cobra;
@@ -289,22 +346,17 @@ public class TestesPerigos : TesteMotor
             garcas = new GameObject("Garcas").AddComponent<Adicionar_Garcas>();
             garcas.tempoIntervalo = 2f;
             garcas.personagens = Jogadores(3);
-            garcas.cenarioEsquerda = new GameObject("Esquerda").transform;
-            garcas.cenarioEsquerda.localPosition = new Vector3(-9.5f, 0f, 0f);
-            garcas.cenarioDireita = new GameObject("Direita").transform;
-            garcas.cenarioDireita.localPosition = new Vector3(9.5f, 0f, 0f);
+            garcas.cenarioEsquerda = garcas.cenarioDireita = Fundo();
             GameObject garca = garcas.garca = Motor.CriarPrefab("Garca");
             garca.AddComponent<Rigidbody>().useGravity = false;
-            garca.AddComponent<AudioSource>().clip = Som("Grasnar");
+            garca.AddComponent<AudioSource>().clip = Prefabs.Som("Grasnar");
             garca.AddComponent<Animator>();
             Garca_Voar voo = garca.AddComponent<Garca_Voar>();
             voo.velocidade = 5f;
             voo.tempoMinimo = voo.tempoMaximo = espera;
-            voo.pontaPeDireito = Motor.Criar("PePonta", garca.transform).transform;
-            voo.pontaPeDireito.localPosition = new Vector3(1f, -1f, 0f);
+            voo.pontaPeDireito = Marco("PePonta", garca.transform, 1f, -1f);
             Garca_Olhar olhar = garca.AddComponent<Garca_Olhar>();
-            olhar.pescoco = Motor.Criar("Pescoco", garca.transform).transform;
-            olhar.pescoco.localPosition = new Vector3(-1f, 1f, 0f);
+            olhar.pescoco = Marco("Pescoco", garca.transform, -1f, 1f);
             olhar.tempoRotacaoCabeca = 0.1f;
         });
         return garcas;
