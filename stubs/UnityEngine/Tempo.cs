@@ -54,7 +54,8 @@ namespace UnityEngine
         private static readonly HashSet<KeyCode> teclas = new HashSet<KeyCode>();
 
         public static bool GetButton(string buttonName) => botoes.Contains(buttonName);
-        public static float GetAxis(string axisName) => eixos.TryGetValue(axisName, out float v) ? v : 0f;
+        /// <summary>An axis of the Input Manager: the stick's value, or 1 while its positive button is held.</summary>
+        public static float GetAxis(string axisName) => eixos.TryGetValue(axisName, out float v) ? v : botoes.Contains(axisName) ? 1f : 0f;
         public static float GetAxisRaw(string axisName) => GetAxis(axisName);
         public static bool GetKey(KeyCode key) => teclas.Contains(key);
         public static bool anyKey => teclas.Count > 0 || botoes.Count > 0 || eixos.Values.Any(v => v != 0f);
