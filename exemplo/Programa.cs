@@ -48,8 +48,9 @@ public static class Programa
         for (int i = 0; i < 200 && SceneManager.GetActiveScene().name != "Finalizar"; i++) jogo.Quadro();
         Console.WriteLine($"Cena carregada: {SceneManager.GetActiveScene().name}");
         jogo.Quadros(60);
-        foreach (Transform gaiola in GameObject.Find("Gaiolas").transform)
-            if (gaiola.gameObject.activeSelf) Console.WriteLine($"Gaiola aberta: {gaiola.name}");
+        Transform gaiolas = GameObject.Find("Gaiolas").transform;
+        for (int i = 0; i < gaiolas.childCount; i++)
+            if (gaiolas.GetChild(i).gameObject.activeSelf) Console.WriteLine($"Gaiola aberta: {gaiolas.GetChild(i).name}");
     }
 
     private static void Apertar(Hospedeiro jogo, string botao)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -15,6 +16,12 @@ public abstract class TesteMotor : IDisposable
     public void Dispose()
     {
         Motor.Reiniciar();
+    }
+
+    /// <summary>The children of a transform, in order.</summary>
+    protected static IEnumerable<Transform> Filhos(Transform pai)
+    {
+        for (int i = 0; i < pai.childCount; i++) yield return pai.GetChild(i);
     }
 
     /// <summary>Registers a scene built in code and loads it, as the engine loads a scene file.</summary>

@@ -15,7 +15,7 @@ public class TestesLuta : TesteMotor
         {
             Cenas.Partida("Planeta");
             extra?.Invoke();
-            foreach (Transform c in GameObject.Find("J1").transform) variante?.Invoke(c);
+            foreach (Transform c in Filhos(GameObject.Find("J1").transform)) variante?.Invoke(c);
         });
         return GameObject.Find("J1");
     }

@@ -187,7 +187,7 @@ public class TestesPartida : TesteMotor
         foreach (Transform grupo in grupos)
         {
             Assert.False(grupo.GetComponent<Pausar>().enabled);
-            foreach (Transform copia in grupo)
+            foreach (Transform copia in Filhos(grupo))
             {
                 Behaviour[] luta = { copia.GetComponent<Olhar>(), copia.GetComponent<Mover>(), copia.GetComponent<Disparar>(), copia.GetComponent<Escudo>() };
                 Assert.All(luta, b => Assert.False(b.enabled));
@@ -205,7 +205,7 @@ public class TestesPartida : TesteMotor
         foreach (Transform grupo in grupos)
         {
             GerenciarPersonagem personagem = grupo.GetComponent<GerenciarPersonagem>();
-            foreach (Transform copia in grupo)
+            foreach (Transform copia in Filhos(grupo))
             {
                 Vector3 cabeca = copia.Find("root/torso/head").position;
                 Perto(new Vector3(personagem.posicaoPersonagemInicial.x, personagem.posicaoPersonagemInicial.y, copia.localPosition.z), new Vector3(cabeca.x, cabeca.y, copia.position.z));
@@ -308,13 +308,7 @@ public class TestesPartida : TesteMotor
         Tocar("Alvo", Corpo);
         Reiniciado(true);
         Assert.False(Contagem.enabled);
-        Collider tiro = Atirar(out GameObject diretor);
-        GerenciarPersonagem personagem = j1.GetComponent<GerenciarPersonagem>();
-        int municao = personagem.ProjeteisRemanescentes();
-        Tocar("Alvo", tiro);
-        Motor.Quadro();
-        Assert.True(diretor == null && Contagem.enabled);
-        Assert.Equal(municao + 1, personagem.ProjeteisRemanescentes());
+        TiroNoAlvo(true, 1);
 
         Tutorial("3-Saltar");
         Tocar("Alvo", Corpo);
@@ -322,22 +316,10 @@ public class TestesPartida : TesteMotor
         Assert.True(Contagem.enabled);
 
         Tutorial("5-Escudo");
-        tiro = Atirar(out diretor);
-        personagem = j1.GetComponent<GerenciarPersonagem>();
-        municao = personagem.ProjeteisRemanescentes();
-        Tocar("Alvo", tiro);
-        Motor.Quadro();
-        Assert.True(diretor == null && !Contagem.enabled);
-        Assert.Equal(municao, personagem.ProjeteisRemanescentes());
+        TiroNoAlvo(false, 0);
 
         Tutorial("6-Ricochetear");
-        tiro = Atirar(out diretor);
-        personagem = j1.GetComponent<GerenciarPersonagem>();
-        municao = personagem.ProjeteisRemanescentes();
-        Tocar("Alvo", tiro);
-        Motor.Quadro();
-        Assert.True(diretor == null && Contagem.enabled);
-        Assert.Equal(municao + 1, personagem.ProjeteisRemanescentes());
+        TiroNoAlvo(true, 1);
         Tocar("Destruidor", Corpo);
         Assert.Equal(0, avancos);
         Motor.Quadros(2);
@@ -348,6 +330,18 @@ public class TestesPartida : TesteMotor
         Reiniciado(false);
         Assert.False(Contagem.enabled);
         Assert.Empty(Motor.Excecoes);
+    }
+
+    /// <summary>J1's shot reaches the target: its director goes, the countdown starts or not, ammo comes back or not.</summary>
+    private void TiroNoAlvo(bool conta, int devolvidos)
+    {
+        Collider tiro = Atirar(out GameObject diretor);
+        GerenciarPersonagem personagem = j1.GetComponent<GerenciarPersonagem>();
+        int municao = personagem.ProjeteisRemanescentes();
+        Tocar("Alvo", tiro);
+        Motor.Quadro();
+        Assert.True(diretor == null && Contagem.enabled == conta);
+        Assert.Equal(municao + devolvidos, personagem.ProjeteisRemanescentes());
     }
 
     [Fact]

@@ -51,7 +51,7 @@ public class TestesSelecao : TesteMotor
                 string tag = "J" + (i + 1);
                 GameObject j = Prefabs.Colocar(Prefabs.Jogador(tag, disparo, diretor), tag, raiz.transform, new Vector3(2f * i - 3f, -1f, 0f));
                 j.transform.localScale = Vector3.one * 2f;
-                foreach (Transform copia in j.transform) Selecionavel(copia, false);
+                foreach (Transform copia in Filhos(j.transform)) Selecionavel(copia, false);
                 j.AddComponent<SpriteLibrary>().spriteLibraryAsset = gerente.armarios.GetChild(i / 2).GetComponent<Armario>().listaRoupas[i % 2];
                 j.AddComponent<AudioSource>();
                 SelecionarPersonagem s = j.AddComponent<SelecionarPersonagem>();
@@ -101,7 +101,7 @@ public class TestesSelecao : TesteMotor
     {
         Assert.Equal(lutador, s.nome.text);
         Assert.Equal(lutador + "-" + (roupa + 1), s.GetComponent<SpriteLibrary>().spriteLibraryAsset.name);
-        foreach (Transform copia in s.transform)
+        foreach (Transform copia in Filhos(s.transform))
         {
             Assert.NotNull(copia.Find(lutador));
             Assert.Equal((roupa + 1).ToString(), copia.Find("PontaArma").GetComponent<SpriteResolver>().GetLabel());
@@ -200,7 +200,7 @@ public class TestesSelecao : TesteMotor
         Assert.Equal(Vector3.one, t3.localScale);
         Assert.True(j1 == null && t1.GetComponent<SelecionarPersonagem>() == null);
         foreach (Transform t in new[] { t1, t3 })
-            foreach (Transform copia in t)
+            foreach (Transform copia in Filhos(t))
             {
                 Assert.True(copia.GetComponent<Rigidbody>().useGravity && copia.Find("Vida").gameObject.activeSelf);
                 Assert.True(copia.GetComponent<Mover>().enabled && copia.GetComponent<Olhar>().enabled && copia.GetComponent<Escudo>().enabled);

@@ -14,13 +14,7 @@ namespace UnityEngine.Experimental.U2D.Animation
 
     public class SpriteLibrary : Behaviour
     {
-        private SpriteLibraryAsset biblioteca;
-
-        public SpriteLibraryAsset spriteLibraryAsset
-        {
-            get => biblioteca;
-            set => biblioteca = value;
-        }
+        public SpriteLibraryAsset spriteLibraryAsset { get; set; }
     }
 
     public class SpriteResolver : Behaviour

@@ -10,17 +10,12 @@ namespace UnityEngine
     {
         int amostras;
         int frequencia;
-        internal int canais;
-        internal bool fluxo;
 
         AudioClip() { }
 
+        // Only the name and the length are kept: no sound is produced.
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
-        {
-            if (lengthSamples < 0 || channels <= 0 || frequency <= 0)
-                throw new ArgumentException("a clip needs samples >= 0, channels > 0 and frequency > 0");
-            return new AudioClip { name = name, amostras = lengthSamples, canais = channels, frequencia = frequency, fluxo = stream };
-        }
+            => new AudioClip { name = name, amostras = lengthSamples, frequencia = frequency };
 
         // In seconds.
         public float length => (float)amostras / frequencia;

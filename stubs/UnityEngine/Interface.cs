@@ -14,10 +14,7 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction call)
         {
-            if (call != null)
-            {
-                ouvintes.Add(call);
-            }
+            ouvintes.Add(call);
         }
 
         public void Invoke()
@@ -92,10 +89,6 @@ namespace UnityEngine.UI
 
     public class Slider : Selectable
     {
-        // Stand-in for the slider's range (Unity's minValue/maxValue, 0 and 1 by default).
-        public float minimo = 0f;
-        public float maximo = 1f;
-
         // Stand-in for onValueChanged: the host wires it (e.g. to DefinirVolume.AlterarVolume) as the scene would.
         [System.NonSerialized] public System.Action<float> aoMudarValor;
 
@@ -106,7 +99,7 @@ namespace UnityEngine.UI
             get => valor;
             set
             {
-                float novo = value < minimo ? minimo : (value > maximo ? maximo : value);
+                float novo = System.Math.Clamp(value, 0f, 1f);
                 if (novo == valor)
                 {
                     return;

@@ -1,10 +1,9 @@
 // Stand-in for Unity Localization (the package), not the package: locales and string tables come from the project's
-// plain CSV file Localization/Textos.csv (header "Key,<locale>,<locale>..."; the table is named after the file), read
+// plain CSV file Localization/Textos.csv (header "Key,<locale>,<locale>...", no commas inside a text; the table is named after the file), read
 // next to the built assemblies. Written from the package's public docs.
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Text;
 using UnityEngine.Localization.Settings;
 
 namespace UnityEngine.Localization
@@ -42,12 +41,6 @@ namespace UnityEngine.Localization
 
         public void RegisterChangeHandler(ChangeHandler handler)
         {
-            if (handler == null)
-            {
-                throw new ArgumentNullException(nameof(handler));
-            }
-            // A copy made by deserialisation has no list yet.
-            tratadores ??= new List<ChangeHandler>();
             tratadores.Add(handler);
             LocalizationSettings.Registrar(this);
             handler(LocalizationSettings.Texto(tabela, chave, LocalizationSettings.SelectedLocale));
@@ -55,17 +48,13 @@ namespace UnityEngine.Localization
 
         public void ClearChangeHandler()
         {
-            tratadores?.Clear();
+            tratadores.Clear();
             LocalizationSettings.Remover(this);
         }
 
         // Calls this string's handlers with its text in the given locale.
         internal void Avisar(Locale locale)
         {
-            if (tratadores == null || tratadores.Count == 0)
-            {
-                return;
-            }
             string texto = LocalizationSettings.Texto(tabela, chave, locale);
             foreach (ChangeHandler tratador in tratadores.ToArray())
             {
@@ -195,13 +184,13 @@ namespace UnityEngine.Localization.Settings
                 Console.WriteLine("Localization: string table not found: " + caminho);
                 return;
             }
-            string[] linhas = File.ReadAllLines(caminho, Encoding.UTF8);
+            string[] linhas = File.ReadAllLines(caminho);
             if (linhas.Length == 0)
             {
                 return;
             }
-            List<string> cabecalho = Campos(linhas[0]);
-            for (int c = 1; c < cabecalho.Count; c++)
+            string[] cabecalho = linhas[0].Split(',');
+            for (int c = 1; c < cabecalho.Length; c++)
             {
                 locais.Locales.Add(new Locale(cabecalho[c].Trim()));
             }
@@ -211,56 +200,13 @@ namespace UnityEngine.Localization.Settings
                 {
                     continue;
                 }
-                List<string> campos = Campos(linhas[l]);
-                entradas[campos[0]] = campos.GetRange(1, campos.Count - 1).ToArray();
+                string[] campos = linhas[l].Split(',');
+                entradas[campos[0]] = campos[1..];
             }
             if (locais.Locales.Count > 0)
             {
                 selecionado = locais.Locales[0];
             }
-        }
-
-        // Splits one CSV line; a field in double quotes may hold commas, and "" inside it is one quote.
-        private static List<string> Campos(string linha)
-        {
-            List<string> campos = new List<string>();
-            StringBuilder atual = new StringBuilder();
-            bool entreAspas = false;
-            for (int i = 0; i < linha.Length; i++)
-            {
-                char c = linha[i];
-                if (entreAspas)
-                {
-                    if (c == '"' && i + 1 < linha.Length && linha[i + 1] == '"')
-                    {
-                        atual.Append('"');
-                        i++;
-                    }
-                    else if (c == '"')
-                    {
-                        entreAspas = false;
-                    }
-                    else
-                    {
-                        atual.Append(c);
-                    }
-                }
-                else if (c == '"')
-                {
-                    entreAspas = true;
-                }
-                else if (c == ',')
-                {
-                    campos.Add(atual.ToString());
-                    atual.Clear();
-                }
-                else
-                {
-                    atual.Append(c);
-                }
-            }
-            campos.Add(atual.ToString());
-            return campos;
         }
     }
 }

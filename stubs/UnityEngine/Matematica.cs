@@ -220,13 +220,12 @@ namespace UnityEngine
 
     public struct Rect
     {
-        private float px, py, largura, altura;
+        private float px, py, altura;
 
-        public Rect(float x, float y, float width, float height) { px = x; py = y; largura = width; altura = height; }
+        public Rect(float x, float y, float width, float height) { px = x; py = y; altura = height; }
 
         public float x => px;
         public float y => py;
-        internal float width => largura;
         public float height => altura;
     }
 

@@ -111,8 +111,6 @@ namespace UnityEngine
     {
         [NonSerialized] internal bool acordado, iniciado, notificado;
 
-        public void Invoke(string methodName, float time) => Motor.Agendar(this, methodName, time, -1f);
-
         public void InvokeRepeating(string methodName, float time, float repeatRate)
             => Motor.Agendar(this, methodName, time, repeatRate);
 
@@ -122,8 +120,6 @@ namespace UnityEngine
         {
             if (Motor.Chamar(this, methodName) is System.Collections.IEnumerator rotina) Motor.IniciarCorrotina(this, rotina);
         }
-
-        public void StartCoroutine(System.Collections.IEnumerator routine) => Motor.IniciarCorrotina(this, routine);
     }
 
     public sealed class GameObject : Object

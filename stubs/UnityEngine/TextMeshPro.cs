@@ -6,23 +6,12 @@ namespace TMPro
 {
     public class TextMeshProUGUI : Behaviour
     {
-        private string texto = "";
-        private Color cor = Color.white;
-
         // The text's own material, made on first use; Instantiate leaves the copy to make its own.
         [System.NonSerialized] private Material materialTexto;
 
-        public string text
-        {
-            get => texto;
-            set => texto = value;
-        }
+        public string text { get; set; } = "";
 
-        public Color color
-        {
-            get => cor;
-            set => cor = value;
-        }
+        public Color color { get; set; } = Color.white;
 
         public Material materialForRendering
         {

@@ -1,11 +1,10 @@
 // Stand-in for the Unity engine (transforms), not the engine: local position, rotation and scale
 // along a parent chain, with the child order kept as the scripts read it.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         [System.NonSerialized] internal Transform pai;
         [System.NonSerialized] internal readonly List<Transform> filhos = new List<Transform>();
@@ -48,8 +47,6 @@ namespace UnityEngine
         public int childCount => filhos.Count;
 
         public Transform GetChild(int index) => filhos[index];
-
-        public IEnumerator GetEnumerator() => filhos.ToArray().GetEnumerator();
 
         /// <summary>Moves the transform under p (or to the root of the scene it was in), keeping its world pose.</summary>
         public void SetParent(Transform p)
