@@ -26,12 +26,12 @@ public class BalancarNavio : MonoBehaviour
         passo = Time.fixedDeltaTime/intervalo;
 
         corpo = GetComponent<Rigidbody>();
+        posicaoAtual = corpo.position;
     }
 
     private void FixedUpdate()
     {
-        // Only y is ever written, so x and z of posicaoAtual stay at zero and the body is pinned
-        // there.
+        // Only y is written; x and z keep the body's place from Start.
         posicaoAtual.y = Mathf.SmoothStep(alturaMinima, alturaMaxima, tempoAtual);
 
         if (subindo){

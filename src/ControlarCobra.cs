@@ -334,9 +334,8 @@ public class ControlarCobra : MonoBehaviour
                 Renderer renderizador = parteCorpo.transform.GetChild(i).GetComponent<Renderer>();
                 if (renderizador.bounds.extents.x > tamanho.x)
                 {
-                    // This stores center plus extents, a world position, not a size. It is then
-                    // used as the step distance for the tail.
-                    tamanho = renderizador.bounds.center + renderizador.bounds.extents;
+                    // The widest child's extents are the step distance for the tail.
+                    tamanho = renderizador.bounds.extents;
                 }
             }
             proximoTamanho = CalcularProximaPosicao(tamanho);

@@ -57,11 +57,12 @@ public class DiretorDisparos : MonoBehaviour
         }
         Destroy(destruir.gameObject);//Mata o clone
 
-        // Pushes whichever half is on the clone layer to z 0.5 so the two copies sit on separate
-        // depths.
+        // Pushes whichever half is on the clone layer to z 0.5 and the other to 0 so the two copies
+        // sit on separate depths.
         if(destino.GetChild(0).gameObject.layer == LayerMask.NameToLayer("Armas-Fisica-Clone")){//Caso desses tiro velho
             Debug.Log("Enviando para trás o filho 0");
             destino.GetComponent<GerenciarDisparo>().Deslocar(new Vector3(0, 0, 0.5f));
+            clone.GetComponent<GerenciarDisparo>().Deslocar(Vector3.zero);
         }
         else{//Caso não seja oo layer que foi guardado, significa que é o filho que está guardado(Outro pedaço do tiro)
             Debug.Log("Enviando para trás o filho 1");

@@ -165,8 +165,6 @@ public class Mover : MonoBehaviour
         corpo.constraints &= ~RigidbodyConstraints.FreezeRotationZ;
         // Outra coisa é adicionar o personagem morto na camada de objetos para ele não ficar travando o caminho
         camadaOriginal = gameObject.layer;
-        // Layer 0 is used while dead; FixedUpdate restores the original layer one second later.
-        MudarCamada(transform, 0);
 
         // A nonzero death time marks that Morrer already ran, which keeps FixedUpdate from calling
         // it again.
@@ -205,6 +203,9 @@ public class Mover : MonoBehaviour
                 gatilho.CriarProjeteis();
             }
         }
+        // Layer 0 is used while dead, set after the held shots take their layer from this copy's;
+        // FixedUpdate restores the original layer one second later.
+        MudarCamada(transform, 0);
 
         // With a Ragdoll component, enabling it runs Ativar through OnEnable; otherwise a death
         // animation is played.
@@ -348,7 +349,7 @@ public class Mover : MonoBehaviour
         if (contatos.ContainsKey(colisao.gameObject.name))
         {
             // The entry is removed only when its last contact with that name leaves.
-            if (contatos[colisao.gameObject.name].contatos > 1)
+            if (contatos[colisao.gameObject.name].contatos > 0)
             {
                 contatos[colisao.gameObject.name].contatos--;
             } else

@@ -55,15 +55,23 @@ public class MoverBraco : MonoBehaviour
             // Pega os valores novos da animação em Z para ele poder interpolar conforme elese mexe com a inclinação da animação
             float novaRotacaoBraco = bracoAnimacao.localRotation.eulerAngles.z;
             // Unwraps Euler angles near 0/360: a start of 10 and a new 350 would give 340, so it
-            // becomes -10 and the blend takes the short way.
+            // becomes -10 (a start of 350 and a new 10, 370) and the blend takes the short way.
             if (novaRotacaoBraco - rotacaoInicialBraco > 180f)
             {
                 novaRotacaoBraco -= 360;
+            }
+            else if (novaRotacaoBraco - rotacaoInicialBraco < -180f)
+            {
+                novaRotacaoBraco += 360;
             }
             float novaRotacaoAnteBraco = anteBracoAnimacao.localRotation.eulerAngles.z;
             if (novaRotacaoAnteBraco - rotacaoInicialAnteBraco > 180f)
             {
                 novaRotacaoAnteBraco -= 360;
+            }
+            else if (novaRotacaoAnteBraco - rotacaoInicialAnteBraco < -180f)
+            {
+                novaRotacaoAnteBraco += 360;
             }
 
             // É como essa função funciona, ela pega os angulos iniciais e finais do braço respectivo e aplica SmoothStep entre os dois

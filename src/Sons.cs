@@ -112,7 +112,7 @@ public class Radio : MonoBehaviour
             musica = listaExecucao[indice];
             duracaoAtual = musica.length;
             // Isso é para ter mais precisão na hora de trocar de faixa
-            momentoDoInicio = Time.timeSinceLevelLoad;
+            momentoDoInicio = Time.unscaledTime;
             // With one track the list is never emptied, so it loops; the refill skips the track
             // just played to avoid an immediate repeat.
             if (musicasDisponiveis.Count > 1)
@@ -205,8 +205,8 @@ public class Radio : MonoBehaviour
         // current one ends, so the fade overlaps its end.
         if (
             ((musicasDisponiveis.Count > 0 && !reprodutor[0].isPlaying && !reprodutor[1].isPlaying)
-            || Time.timeSinceLevelLoad > momentoDoInicio + duracaoAtual - tempoDeFading
-            || Mathf.Approximately(momentoDoInicio + duracaoAtual - tempoDeFading, Time.timeSinceLevelLoad)))
+            || Time.unscaledTime > momentoDoInicio + duracaoAtual - tempoDeFading
+            || Mathf.Approximately(momentoDoInicio + duracaoAtual - tempoDeFading, Time.unscaledTime)))
         {
             TrocarMusica();
         }

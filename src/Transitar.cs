@@ -60,10 +60,10 @@ public class Transitar : Selectable, ISelectHandler, IDeselectHandler, ISubmitHa
         {
             Transform pai = transform.parent;
             // Each step removes a share of the remaining offset from the origin, with the share
-            // fixedDeltaTime/tempoTransicao growing as tempoTransicao shrinks.
-            pai.position = pai.position - (pai.position * (Time.fixedDeltaTime / tempoTransicao));
+            // fixedDeltaTime/tempoTransicao growing as tempoTransicao shrinks, never past 1.
+            pai.position = pai.position - (pai.position * Mathf.Min(1f, Time.fixedDeltaTime / tempoTransicao));
             // Scale moves toward one in the same way as the position.
-            pai.localScale = pai.localScale - ((pai.localScale - Vector3.one) * (Time.fixedDeltaTime / tempoTransicao));
+            pai.localScale = pai.localScale - ((pai.localScale - Vector3.one) * Mathf.Min(1f, Time.fixedDeltaTime / tempoTransicao));
 
             tempoTransicao -= Time.fixedDeltaTime;
             transicao += Time.fixedDeltaTime;

@@ -11,6 +11,7 @@ public class TestesCenario : TesteMotor
         Cena("Navio", () =>
         {
             navio = new GameObject("Navio").AddComponent<BalancarNavio>();
+            navio.transform.position = new Vector3(2.5f, 0.4f, 1f);
             navio.gameObject.AddComponent<Rigidbody>().isKinematic = true;
             navio.alturaMinima = 1f;
             navio.alturaMaxima = 3f;
@@ -30,7 +31,8 @@ public class TestesCenario : TesteMotor
         Assert.Equal(3f, navio.transform.position.y, 2);
         Motor.Quadros(10);
         Assert.True(navio.transform.position.y < 3f);
-        Assert.Equal(0f, navio.transform.position.x);
+        Assert.Equal(2.5f, navio.transform.position.x);
+        Assert.Equal(1f, navio.transform.position.z);
 
         roda.sentidoRotacao = Rodar.Sentido.AntiHorario;
         float antes = roda.transform.localEulerAngles.z;

@@ -87,6 +87,20 @@ public class TestesDisparos : TesteMotor
         alvo.position = new Vector3(cabeca.position.x + 1.5f, 0f, 0f);
         jogo.Quadros(8);
         Assert.Equal(0f, j2.vida);
+
+        // A recoil from a downward aim, 320 to 25 (the forearm 350 to 10), takes the short way through 0.
+        MoverBraco braco = T("J1-Principal").GetComponent<MoverBraco>();
+        braco.bracoDisparo.localRotation = Quaternion.Euler(0f, 0f, 320f);
+        braco.bracoDisparo.GetChild(0).localRotation = Quaternion.Euler(0f, 0f, 350f);
+        braco.bracoAnimacao.localRotation = Quaternion.Euler(0f, 0f, 25f);
+        braco.bracoAnimacao.GetChild(0).localRotation = Quaternion.Euler(0f, 0f, 10f);
+        jogo.Quadro();
+        braco.Disparar();
+        jogo.Quadros(6);
+        Assert.InRange(real.localEulerAngles.z, 321f, 359f);
+        Assert.True(real.GetChild(0).localEulerAngles.z > 350f || real.GetChild(0).localEulerAngles.z < 10f);
+        jogo.Quadros(6);
+        Assert.Equal((25f, 10f), ((float)System.Math.Round(real.localEulerAngles.z, 3), (float)System.Math.Round(real.GetChild(0).localEulerAngles.z, 3)));
         Assert.Empty(Motor.Excecoes);
     }
 
@@ -136,6 +150,14 @@ public class TestesDisparos : TesteMotor
         jogo.Quadro();
         Assert.True(diretor == null);
         Assert.Equal(5, Municao());
+
+        // The main half out at the top is rebuilt from the clone half, back on the front depth.
+        Apertar("DispararJ1");
+        diretor = T("Diretor(Clone)");
+        diretor.GetChild(0).Find("Cabeca").GetComponent<Rigidbody>().position = new Vector3(0f, 6f, 0f);
+        jogo.Quadro();
+        Assert.Equal((10, 9), (diretor.GetChild(0).gameObject.layer, diretor.GetChild(1).gameObject.layer));
+        Assert.Equal((0f, 0.5f), (diretor.GetChild(0).localPosition.z, diretor.GetChild(1).localPosition.z));
         Assert.Empty(Motor.Excecoes);
     }
 

@@ -248,6 +248,7 @@ public class TestesIntro : TesteMotor
         Assert.Equal(0f, pai.position.x, 3);
         Assert.Equal(1f, pai.localScale.x, 3);
         Assert.Equal(2, Ate("Personagens"));
+        Assert.Equal((0f, 0f, 1f), ((float)System.Math.Round(pai.position.x, 3), (float)System.Math.Round(pai.position.y, 3), (float)System.Math.Round(pai.localScale.x, 3)));
         Assert.Same(pai, letreiro.transform.parent);
         Assert.True(letreiro.activeSelf);
         Assert.Equal("Acquaria", letreiro.GetComponentInChildren<TextMeshProUGUI>().text);
@@ -331,7 +332,7 @@ public class TestesIntro : TesteMotor
         Assert.Equal((0.48f, 0.52f), ((float)System.Math.Round(saidas[0].volume, 3), (float)System.Math.Round(saidas[1].volume, 3)));
         Time.timeScale = 1f;
         List<AudioClip> faixas = new List<AudioClip> { saidas[0].clip };
-        faixas.AddRange(Tocar(saidas, 750));
+        faixas.AddRange(Tocar(saidas, 700));
         Assert.Equal(10, faixas.Count);
         Assert.Equal(3, faixas.Take(3).Distinct().Count());
         Assert.All(faixas.Zip(faixas.Skip(1)), par => Assert.NotSame(par.First, par.Second));
@@ -342,6 +343,13 @@ public class TestesIntro : TesteMotor
         Assert.Single(GameObject.FindGameObjectsWithTag("PlayList"));
         Assert.Contains(unica, saidas.Select(s => s.clip));
         Assert.Equal(new[] { unica, unica, unica }, Tocar(saidas, 250));
+        // A load mid-track keeps the track's clock: the next one starts tempoDeFading before the end.
+        for (int i = 0; i < 200 && Tocar(saidas, 1).Count == 0; i++) { }
+        Motor.Quadros(25);
+        SceneManager.LoadScene("Acquaria");
+        int quadros = 26;
+        for (; quadros < 200 && Tocar(saidas, 1).Count == 0; quadros++) { }
+        Assert.Equal(75, quadros);
 
         BibliotecaSons biblioteca = radio.gameObject.AddComponent<BibliotecaSons>();
         biblioteca.sons = menus.ToList();

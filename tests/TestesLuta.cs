@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.Experimental.U2D.Animation;
 using UnityEngine.SceneManagement;
@@ -54,6 +55,10 @@ public class TestesLuta : TesteMotor
 
         Botao("Pular", false);
         Input.DefinirEixo("HorizontalJ1", 0f);
+        Tocar(p, "Enter", chao, Vector3.up); // a second contact with the same name: one exit keeps the floor
+        Tocar(p, "Exit", chao, Vector3.up);
+        Motor.Quadro();
+        Assert.False(a.GetBool("No Ar"));
         Tocar(p, "Exit", chao, Vector3.up);
         Motor.Quadro();
         Assert.True(a.GetBool("No Ar"));
@@ -301,6 +306,8 @@ public class TestesLuta : TesteMotor
         Motor.Quadro();
         j1.GetComponent<GerenciarPersonagem>().Danificar(10f);
         Motor.Quadro();
+        // Each copy drops its held shot on its own layer before turning to layer 0.
+        Assert.Equal(new[] { 9, 10 }, GameObject.FindGameObjectsWithTag("Disparo").Select(d => d.layer).OrderBy(c => c));
         Assert.True(r.enabled);
         Assert.False(p.GetComponent<Animator>().enabled);
         Assert.True(r.palpebra.activeSelf);

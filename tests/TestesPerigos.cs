@@ -12,7 +12,8 @@ public class TestesPerigos : TesteMotor
     [Fact]
     public void J24_CobraEsperaForaCruzaEVoltaMaior()
     {
-        ControlarCobra cobra = Cobra();
+        // The tail's skin sits 0.1 behind its pivot; the step is still its half width.
+        ControlarCobra cobra = Cobra(c => c.caudaCobra.transform.GetChild(0).localPosition = new Vector3(-0.1f, 0f, 0f));
         AudioSource som = cobra.GetComponent<AudioSource>();
         Motor.Quadro();
         Transform diretor = cobra.transform.Find("Diretor");

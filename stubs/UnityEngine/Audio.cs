@@ -34,12 +34,12 @@ namespace UnityEngine
         public float volume { get => volumeAtual; set => volumeAtual = Math.Clamp(value, 0f, 1f); }
 
         // From Play until Stop or until the clip's length has passed in real time.
-        public bool isPlaying => tocando && clip != null && Time.tempoReal - inicio < clip.length;
+        public bool isPlaying => tocando && clip != null && Time.unscaledTime - inicio < clip.length;
 
         public void Play()
         {
             tocando = clip != null;
-            inicio = Time.tempoReal;
+            inicio = Time.unscaledTime;
         }
 
         public void Stop() => tocando = false;
@@ -79,7 +79,7 @@ namespace UnityEngine.Video
         [NonSerialized] float marco;
 
         // Playback seconds: runs in real time while playing, up to the clip's length.
-        public double time => tocando ? Math.Min(duracao, acumulado + (Time.tempoReal - marco)) : acumulado;
+        public double time => tocando ? Math.Min(duracao, acumulado + (Time.unscaledTime - marco)) : acumulado;
 
         public bool isPrepared => preparado;
         public bool isPlaying => tocando && time < duracao;
@@ -89,7 +89,7 @@ namespace UnityEngine.Video
         {
             double agora = time;
             acumulado = agora >= duracao ? 0 : agora;
-            marco = Time.tempoReal;
+            marco = Time.unscaledTime;
             tocando = true;
             preparado = true;
         }

@@ -253,6 +253,7 @@ namespace UnityEngine
         }
 
         public static float Abs(float f) => System.MathF.Abs(f);
+        public static float Min(float a, float b) => System.MathF.Min(a, b);
         public static float Log10(float f) => System.MathF.Log10(f);
         public static float Pow(float f, float p) => System.MathF.Pow(f, p);
 

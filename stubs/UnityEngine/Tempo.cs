@@ -21,7 +21,7 @@ namespace UnityEngine
         internal static float tempo;
 
         /// <summary>Unscaled time since the engine was emptied.</summary>
-        internal static float tempoReal;
+        public static float unscaledTime { get; private set; }
 
         internal static void Avancar()
         {
@@ -29,13 +29,13 @@ namespace UnityEngine
             tempo += delta;
             timeSinceLevelLoad += delta;
             fixedTime = tempo;
-            tempoReal += passo;
+            unscaledTime += passo;
         }
 
         internal static void Reiniciar()
         {
             timeScale = 1f;
-            timeSinceLevelLoad = fixedTime = tempo = tempoReal = 0f;
+            timeSinceLevelLoad = fixedTime = tempo = unscaledTime = 0f;
         }
     }
 
