@@ -153,22 +153,12 @@ namespace UnityEngine
     {
         public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 
-        // ignoradas[a, b]: layers a and b do not collide (kept symmetric).
-        static bool[,] ignoradas = new bool[32, 32];
-
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
-        {
-            Conferir(layer1);
-            Conferir(layer2);
-            ignoradas[layer1, layer2] = ignore;
-            ignoradas[layer2, layer1] = ignore;
-        }
-
+        // The project ships no layer collision matrix, so Unity's default holds: every pair of layers collides.
         public static bool GetIgnoreLayerCollision(int layer1, int layer2)
         {
             Conferir(layer1);
             Conferir(layer2);
-            return ignoradas[layer1, layer2];
+            return false;
         }
 
         static void Conferir(int camada)
@@ -187,7 +177,6 @@ namespace UnityEngine
 
         internal static void Reiniciar()
         {
-            ignoradas = new bool[32, 32];
             gravity = new Vector3(0f, -9.81f, 0f);
         }
     }
