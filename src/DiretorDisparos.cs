@@ -55,7 +55,7 @@ public class DiretorDisparos : MonoBehaviour
             
 
         }
-        Destroy(destruir.gameObject);//Mata o clone
+        DestroyImmediate(destruir.gameObject);//Mata o clone
 
         // Pushes whichever half is on the clone layer to z 0.5 and the other to 0 so the two copies
         // sit on separate depths.

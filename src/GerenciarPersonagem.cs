@@ -161,10 +161,10 @@ public class GerenciarPersonagem : MonoBehaviour
                 diretorDisparo;
             diretorDisparo.dono = gameObject;
 
-            // When a director reports its shot done the first entry is dropped and posicaoCorrente
+            // When a director reports its shot done its entry is dropped and posicaoCorrente
             // is not advanced.
             if (diretorDisparo.DisparoConcluido())
-                disparosAssociados.RemoveAt(0);
+                disparosAssociados.RemoveAt(posicaoCorrente);
 
             else posicaoCorrente++;
         }

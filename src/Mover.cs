@@ -106,6 +106,9 @@ public class Mover : MonoBehaviour
             // dead.
             if (!Mathf.Approximately(personagem.vida, 0.0f) && personagem.vida > 0.0f)
             {
+                // Input is read anew each frame; an untagged character has only its Controle.
+                pular = false;
+                h = 0;
                 if (!gameObject.CompareTag("Untagged"))
                 {
                     string pularString = "Pular" + gameObject.tag;

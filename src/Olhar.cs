@@ -39,6 +39,9 @@ public class Olhar : MonoBehaviour
 
         if (!pausado && !Mathf.Approximately(personagem.vida, 0.0f) && personagem.vida > 0.0f)
         {
+            // Input is read anew each frame; an untagged character has only its Controle.
+            vertical = 0;
+            horizontal = 0;
             if (!gameObject.CompareTag("Untagged"))
             {
                 string verticalString = "Vertical" + gameObject.tag;

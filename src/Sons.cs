@@ -201,10 +201,10 @@ public class Radio : MonoBehaviour
                 fade = false;
             }
         }
-        // A new track starts when both sources are silent or tempoDeFading seconds before the
-        // current one ends, so the fade overlaps its end.
-        if (
-            ((musicasDisponiveis.Count > 0 && !reprodutor[0].isPlaying && !reprodutor[1].isPlaying)
+        // While the playlist has tracks, a new track starts when both sources are silent or
+        // tempoDeFading seconds before the current one ends, so the fade overlaps its end.
+        if (musicasDisponiveis.Count > 0 && (
+            (!reprodutor[0].isPlaying && !reprodutor[1].isPlaying)
             || Time.unscaledTime > momentoDoInicio + duracaoAtual - tempoDeFading
             || Mathf.Approximately(momentoDoInicio + duracaoAtual - tempoDeFading, Time.unscaledTime)))
         {

@@ -158,6 +158,12 @@ public class TestesDisparos : TesteMotor
         jogo.Quadro();
         Assert.Equal((10, 9), (diretor.GetChild(0).gameObject.layer, diretor.GetChild(1).gameObject.layer));
         Assert.Equal((0f, 0.5f), (diretor.GetChild(0).localPosition.z, diretor.GetChild(1).localPosition.z));
+
+        // A slow frame runs two fixed steps: the half that left is rebuilt once, the pair stays two.
+        diretor.GetChild(0).Find("Cabeca").GetComponent<Rigidbody>().position = new Vector3(0f, 6f, 0f);
+        diretor.GetComponent<DiretorDisparos>().FixedUpdate();
+        jogo.Quadro();
+        Assert.Equal(2, diretor.childCount);
         Assert.Empty(Motor.Excecoes);
     }
 

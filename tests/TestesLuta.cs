@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Experimental.U2D.Animation;
@@ -79,6 +80,42 @@ public class TestesLuta : TesteMotor
         Assert.Equal(5f - 21 * G, c.velocity.y, 3);
         Assert.False(a.GetBool("Deslizando"));
         Assert.False(a.GetBool("No Ar"));
+        Assert.Empty(Motor.Excecoes);
+    }
+
+    [Fact]
+    public void J15_J16_SemEtiquetaOControleSoltoParaDeCorrerPularEMirar()
+    {
+        GameObject j1 = Partida(c => c.tag = "Untagged"); // as the intro clips' characters
+        Transform p = j1.transform.GetChild(0);
+        Rigidbody c = p.GetComponent<Rigidbody>();
+        Controle controle = j1.GetComponent<Controle>();
+        controle.horizontal = 1f;
+        controle.vertical = 0.5f;
+        Motor.Quadros(2);
+        controle.horizontal = -1f;
+        controle.vertical = 0f;
+        Motor.Quadros(2);
+        Assert.Equal(0f, p.localEulerAngles.y, 2);
+        Assert.Equal(0f, p.GetComponent<Animator>().GetFloat("Angulo"));
+        controle.horizontal = 0f;
+        Motor.Quadro();
+        float vx = c.velocity.x;
+        Motor.Quadro();
+        Assert.Equal(vx * 0.93f, c.velocity.x, 3);
+
+        GameObject chao = GameObject.Find("Chao");
+        Tocar(p, "Enter", chao, Vector3.up);
+        controle.pular = true;
+        Motor.Quadros(2);
+        Assert.Equal(5f - G, c.velocity.y, 3);
+        controle.pular = false;
+        Tocar(p, "Exit", chao, Vector3.up);
+        Motor.Quadro();
+        Tocar(p, "Enter", chao, Vector3.up); // lands again with the button released: no jump
+        c.velocity = Vector3.zero;
+        Motor.Quadros(2);
+        Assert.True(c.velocity.y <= 0f);
         Assert.Empty(Motor.Excecoes);
     }
 
@@ -164,6 +201,17 @@ public class TestesLuta : TesteMotor
         Apertar(jogo);
         Assert.Equal(10, GameObject.FindGameObjectsWithTag("Disparo").Length);
         Assert.Equal(0f, a.GetFloat("Armado"));
+
+        // The first of two open directors lost its half (picked up): the director that a shot
+        // completes is the one dropped, so the next shot pairs with the one still open.
+        Rigidbody Tiro() => UnityEngine.Object.Instantiate(p.GetComponent<Disparar>().projetil).GetComponentInChildren<Rigidbody>();
+        Rigidbody a0 = Tiro(), b0 = Tiro(), c0 = Tiro();
+        g.DispararProjeteis(new List<Rigidbody> { a0, Tiro() });
+        UnityEngine.Object.Destroy(a0.transform.parent.gameObject);
+        Motor.Quadro();
+        g.DispararProjeteis(new List<Rigidbody> { b0, Tiro() });
+        g.DispararProjeteis(new List<Rigidbody> { c0 });
+        Assert.Same(b0.transform.parent.parent, c0.transform.parent.parent);
         Assert.Empty(Motor.Excecoes);
     }
 
