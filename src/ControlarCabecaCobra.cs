@@ -122,11 +122,11 @@ public class ControlarCabecaCobra : GerenciarDano
             listaInimigos.Add(contato.name, new Contato());
         }
 
-        foreach (KeyValuePair<string, Contato> projetil in listaInimigos)
+        foreach (KeyValuePair<string, Contato> contatoAtual in listaInimigos)
         {
-            if(projetil.Key == contato.name && !projetil.Value.desativado){
+            if(contatoAtual.Key == contato.name && !contatoAtual.Value.desativado){
                 
-                projetil.Value.desativado = true;
+                contatoAtual.Value.desativado = true;
  
                 Danificar(contato.transform.parent.gameObject, velocidadeObjeto * forcaImpacto);
             }
@@ -145,12 +145,12 @@ public class ControlarCabecaCobra : GerenciarDano
             listaJogadores.Add(contato.name, new Contato(-1));
         }
 
-        foreach (KeyValuePair<string, Contato> projetil in listaJogadores)
+        foreach (KeyValuePair<string, Contato> contatoAtual in listaJogadores)
         {
-            if(projetil.Key == contato.name && !projetil.Value.desativado){
+            if(contatoAtual.Key == contato.name && !contatoAtual.Value.desativado){
                 
 
-                projetil.Value.desativado = true;
+                contatoAtual.Value.desativado = true;
                 GerenciarPersonagem penalizador = contato.GetComponent<GerenciarPersonagem>();
                 if(penalizador != null){
                     penalizador.Danificar(dano);//Dispara o método para tirar hp dele

@@ -174,7 +174,7 @@ public class DiretorDisparos : MonoBehaviour
 
     public bool Colidir(GameObject contato, bool arremessando, float dano, Vector3 forcaDisparo){
 
-        bool loco = false;
+        bool acertou = false;
 
         //Dá para fazer isso no controlador dos personagens, mas leva mais processamento do que processar nas armas...
 
@@ -187,19 +187,19 @@ public class DiretorDisparos : MonoBehaviour
 
         // Only the entry matching the name acts; the desativado flag limits damage to once until
         // the entry is removed and re-added.
-        foreach (KeyValuePair<string, Contato> projetil in listaJogadores)//Verifica se esse personagem que encostou já bateu nessa arma
+        foreach (KeyValuePair<string, Contato> contatoAtual in listaJogadores)//Verifica se esse personagem que encostou já bateu nessa arma
         {
-            if(projetil.Key == contato.name && !projetil.Value.desativado){
+            if(contatoAtual.Key == contato.name && !contatoAtual.Value.desativado){
                 
 
-                projetil.Value.desativado = true;
+                contatoAtual.Value.desativado = true;
                 
 
                 if(!arremessando){//Caso tenha que causar dano...
 
                     GerenciarPersonagem penalizador = contato.GetComponent<GerenciarPersonagem>();
                     if(penalizador != null){
-                        loco = true;
+                        acertou = true;
                         penalizador.Danificar(dano);//Dispara o método para tirar hp dele
 
                         penalizador.Empurrar(forcaDisparo);
@@ -212,7 +212,7 @@ public class DiretorDisparos : MonoBehaviour
         }
 
         // True only when damage and push were applied.
-        return loco;
+        return acertou;
 
 
     }

@@ -150,13 +150,13 @@ public class GerenciarDisparo : GerenciarDano
                 }
                 else{//Como aqui eu não reseto para -1, ele não acusa colisão...
 
-                    Contato projetil = listaInimigos[outro.attachedRigidbody.gameObject.name];
+                    Contato contatoAtual = listaInimigos[outro.attachedRigidbody.gameObject.name];
 
-                    projetil.contatos++;
+                    contatoAtual.contatos++;
                     
                     // Entries created by Colidir start at -1, so this first overlap reaches 0 and
                     // is reported.
-                    if(projetil.contatos == 0){//Manda apenas se for o primeiro dele... Ou se o último contato foi 'desativado' pelo érro de colisão na hora que ele aparece
+                    if(contatoAtual.contatos == 0){//Manda apenas se for o primeiro dele... Ou se o último contato foi 'desativado' pelo érro de colisão na hora que ele aparece
                         
                         diretor.Entrou(outro.attachedRigidbody.transform.parent.name);
                     }
@@ -171,13 +171,13 @@ public class GerenciarDisparo : GerenciarDano
             if(!outro.attachedRigidbody.isKinematic){//Verifica se o outro não está com ativado o modo cinematico
 
                 // Throws if the collider had no entry from Entrou.
-                Contato projetil = listaInimigos[outro.attachedRigidbody.gameObject.name];
+                Contato contatoAtual = listaInimigos[outro.attachedRigidbody.gameObject.name];
 
-                projetil.contatos--;
+                contatoAtual.contatos--;
                             
                 // Removing the entry also clears desativado, so the next contact can deal damage
                 // again.
-                if(projetil.contatos < 0){//Chamar a varredura do dini caso tenha 0 contatos
+                if(contatoAtual.contatos < 0){//Chamar a varredura do dini caso tenha 0 contatos
                     listaInimigos.Remove(outro.attachedRigidbody.gameObject.name);
                     diretor.Saiu(outro.attachedRigidbody.transform.parent.name);//Avisar o dini que saí...
 
@@ -206,11 +206,11 @@ public class GerenciarDisparo : GerenciarDano
             listaInimigos.Add(contato.name, new Contato(-1));
 
         }
-        foreach (KeyValuePair<string, Contato> projetil in listaInimigos)
+        foreach (KeyValuePair<string, Contato> contatoAtual in listaInimigos)
         {
-            if(projetil.Key == contato.name && !projetil.Value.desativado){
+            if(contatoAtual.Key == contato.name && !contatoAtual.Value.desativado){
                 
-                projetil.Value.desativado = true;
+                contatoAtual.Value.desativado = true;
 
                 // Damage is done only if the shot is moving and not thrown; otherwise it is marked
                 // as thrown and only blocks.

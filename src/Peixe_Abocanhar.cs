@@ -151,13 +151,13 @@ public class Peixe_Abocanhar : GerenciarDano
             listaInimigos.Add(contato.name, new Contato());
         }
         // Para cada inimigo da lsita de inimigos
-        foreach (KeyValuePair<string, Contato> p in listaInimigos)
+        foreach (KeyValuePair<string, Contato> contatoAtual in listaInimigos)
         {
             // Se o contato já não tiver causado dano e for esse contato
-            if (p.Key == contato.name && !p.Value.desativado)
+            if (contatoAtual.Key == contato.name && !contatoAtual.Value.desativado)
             {
                 // Colide e desativa o contato para que ele não causa novamente mesmo que ainda inicializado
-                p.Value.desativado = true;
+                contatoAtual.Value.desativado = true;
                 // Danifica o personagem associado ao contato
                 Danificar(contato.transform.parent.gameObject, velocidadeObjeto * forcaImpacto);
             }
@@ -175,13 +175,13 @@ public class Peixe_Abocanhar : GerenciarDano
             listaJogadores.Add(contato.name, new Contato(-1));
         }
         // Para cada jogador da lista de jogadores
-        foreach (KeyValuePair<string, Contato> p in listaJogadores)
+        foreach (KeyValuePair<string, Contato> contatoAtual in listaJogadores)
         {
             // Se o contato já não tiver causado dano e for esse contato
-            if (p.Key == contato.name && !p.Value.desativado)
+            if (contatoAtual.Key == contato.name && !contatoAtual.Value.desativado)
             {
                 // Colide e desativa o contato para que ele não causa novamente mesmo que ainda inicializado
-                p.Value.desativado = true;
+                contatoAtual.Value.desativado = true;
                 // Pega a referência ao script de gerenciamento do personagem
                 GerenciarPersonagem referencia;
                 referencia = contato.GetComponent<GerenciarPersonagem>();
