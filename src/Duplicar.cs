@@ -23,14 +23,14 @@ public class Duplicar : MonoBehaviour
         {
             // Only true on the first contact; later colliders of the same body only raise the
             // count.
-            bool doNotRegister = false;
+            bool primeiraEntrada = false;
             GameObject obj = outro.attachedRigidbody.gameObject;
             if (!listaObjetos.ContainsKey(obj))
             {
                 // A new Contato starts the count that the exit handler lowers; removal happens
                 // only once it drops below zero.
                 listaObjetos.Add(obj, new Contato());
-                doNotRegister = true;
+                primeiraEntrada = true;
             }
             else
             {
@@ -55,7 +55,7 @@ public class Duplicar : MonoBehaviour
             }
             else
             {
-                if (doNotRegister)
+                if (primeiraEntrada)
                 {
                     GerenciarPersonagem gerencia = outro.attachedRigidbody.transform.parent.GetComponent<GerenciarPersonagem>();
                     if (gerencia != null)
@@ -71,7 +71,7 @@ public class Duplicar : MonoBehaviour
     {
         if (outro.attachedRigidbody != null)
         {
-            bool doNotRegister = false;
+            bool ultimaSaida = false;
             GameObject obj = outro.attachedRigidbody.gameObject;
             if (listaObjetos.ContainsKey(obj))
             {
@@ -80,7 +80,7 @@ public class Duplicar : MonoBehaviour
                 if (listaObjetos[obj].contatos < 0)
                 {
                     listaObjetos.Remove(obj);
-                    doNotRegister = true;
+                    ultimaSaida = true;
                 }
             }
 
@@ -98,7 +98,7 @@ public class Duplicar : MonoBehaviour
                     }
                 }
             }
-            else if (doNotRegister)
+            else if (ultimaSaida)
             {
                 GerenciarPersonagem gerencia = outro.attachedRigidbody.transform.parent.GetComponent<GerenciarPersonagem>();
                 if (gerencia != null)

@@ -22,14 +22,14 @@ public class Teleportar : MonoBehaviour
     {
         // Set only on a body's first contact, so the character is teleported once even with
         // several colliders.
-        bool doNotRegister = false;
+        bool primeiraEntrada = false;
         if (outro.attachedRigidbody != null)
         {
             GameObject obj = outro.attachedRigidbody.gameObject;
             if (!listaObjetos.ContainsKey(obj))
             {
                 listaObjetos.Add(obj, new Contato());
-                doNotRegister = true;
+                primeiraEntrada = true;
             }
             else
             {
@@ -54,7 +54,7 @@ public class Teleportar : MonoBehaviour
             }
             else
             {
-                if (doNotRegister)
+                if (primeiraEntrada)
                 {
                     GerenciarPersonagem gerencia = outro.attachedRigidbody.transform.parent.GetComponent<GerenciarPersonagem>();
                     if (gerencia != null)
