@@ -17,11 +17,11 @@ public class ControlarCabecaCobra : GerenciarDano
 
     void Start(){
 
-        bool fazer = Random.Range(0, 2) == 0;
+        bool virar = Random.Range(0, 2) == 0;
 
         // Heads beyond x 6.1 always flip 180 degrees; heads between -6.1 and 6.1 flip only on a
         // random coin toss.
-        if(transform.localPosition.x > 6.1f || transform.localPosition.x > -6.1f && transform.localPosition.x < 6.1f && fazer){
+        if(transform.localPosition.x > 6.1f || transform.localPosition.x > -6.1f && transform.localPosition.x < 6.1f && virar){
             transform.Find("root").Rotate(Vector3.forward, 180); 
 
         }
@@ -45,7 +45,7 @@ public class ControlarCabecaCobra : GerenciarDano
     void FixedUpdate()
     {
         float? menorDistancia = null;
-        Transform olhar = null;
+        Transform personagemMaisPerto = null;
 
         //Pega todos os player na cena, e pega o mais próximo da cobra
         for(int x = 0; x < personagens.childCount; x++){
@@ -58,23 +58,23 @@ public class ControlarCabecaCobra : GerenciarDano
 
                 
 
-                bool perto1 = false;
-                float? menorPerto1 = null;
+                bool escolhido = false;
+                float? distancia = null;
 
-                if(olhar == null){//Caso seja o primeiro, manda direto...
-                    perto1 = true;
+                if(personagemMaisPerto == null){//Caso seja o primeiro, manda direto...
+                    escolhido = true;
                 }
                 else{//Caso não seja, faz a comparação necessária
-                    menorPerto1 = Vector3.Distance(mandibula.position, personagemTransform.position); 
-                    if(menorPerto1 < menorDistancia){
-                        perto1 = true;
+                    distancia = Vector3.Distance(mandibula.position, personagemTransform.position); 
+                    if(distancia < menorDistancia){
+                        escolhido = true;
                     }
                 }
 
-                if(perto1){
-                    olhar = personagemTransform;
-                    if(menorPerto1 != null){
-                        menorDistancia = menorPerto1;
+                if(escolhido){
+                    personagemMaisPerto = personagemTransform;
+                    if(distancia != null){
+                        menorDistancia = distancia;
                     }
                     else{
                         menorDistancia = Vector3.Distance(mandibula.position, personagemTransform.position);
@@ -88,22 +88,22 @@ public class ControlarCabecaCobra : GerenciarDano
         Vector3 novaRotacao = rotacaoInicialCabeca;
         Vector3 novaRotacaoMandibula = rotacaoInicialMandibula;
 
-        if(olhar != null){
+        if(personagemMaisPerto != null){
             // Opens at or within distanciaSegura; full opening at or inside distanciaInsegura.
             if(menorDistancia < distanciaSegura || Mathf.Approximately((float)menorDistancia, distanciaSegura)){
 
-                float velocidadeDeAbertura = 1;
+                float multiplicador = 1;
 
                 if(menorDistancia > distanciaInsegura){
                     // Linear ramp: safe 4, unsafe 2, distance 3 gives 1 - 0.5 = 0.5 opening.
-                    velocidadeDeAbertura -= (((float)menorDistancia - distanciaInsegura) / (distanciaSegura - distanciaInsegura));
+                    multiplicador -= (((float)menorDistancia - distanciaInsegura) / (distanciaSegura - distanciaInsegura));
 
                 }
                 
-                novaRotacao.x += anguloDeAbertura * velocidadeDeAbertura;
+                novaRotacao.x += anguloDeAbertura * multiplicador;
 
                 // Jaw rotates twice the head angle in the opposite direction.
-                novaRotacaoMandibula.x -= anguloDeAbertura * velocidadeDeAbertura * 2;
+                novaRotacaoMandibula.x -= anguloDeAbertura * multiplicador * 2;
 
             }
         }

@@ -99,15 +99,15 @@ public class ControlarVideo : MonoBehaviour
         {
             // Alpha goes from 1 down to 0 over tempoDesbotamento, and the object is destroyed once
             // it drops below zero.
-            float cem = tempoAtual / tempoDesbotamento;
-            if (cem < 0)
+            float alfa = tempoAtual / tempoDesbotamento;
+            if (alfa < 0)
             {
                 cor.a = 0;
                 Destroy(gameObject);
             }
             else
             {
-                cor.a = cem;
+                cor.a = alfa;
             }
             tempoAtual -= Time.fixedDeltaTime;
             tela.materials[0].SetColor("_BaseColor", cor);
