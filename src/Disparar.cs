@@ -122,12 +122,10 @@ public class Disparar : MonoBehaviour
     {
         if (disparar == 1)
         {
-            List<Rigidbody> triggerColliders = CriarProjeteis();
-            if (triggerColliders != null)
+            List<Rigidbody> projeteis = CriarProjeteis();
+            if (projeteis != null)
             {
                 animador.SetFloat("Armado", 0f);
-                GerenciarPersonagem personagem = transform.parent.GetComponent<GerenciarPersonagem>();
-
                 if (personagem.ultimoDuplicador != null)
                 {
                     foreach (Transform disparo in projeteisAtuais)
@@ -140,10 +138,10 @@ public class Disparar : MonoBehaviour
                     }
                 }
 
-                for (int i = 0; i < triggerColliders.Count; i++)
+                for (int i = 0; i < projeteis.Count; i++)
                 {
                     // forcaDisparo 1 gives an impulse of 1000 along each projectile's local up.
-                    triggerColliders[i].AddRelativeForce(new Vector3(0f, forcaDisparo * 1000f, 0f), ForceMode.Impulse);
+                    projeteis[i].AddRelativeForce(new Vector3(0f, forcaDisparo * 1000f, 0f), ForceMode.Impulse);
                 }
                 disparar = 2;
                 if (braco  != null) braco.Disparar();

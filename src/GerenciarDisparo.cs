@@ -52,20 +52,21 @@ public class GerenciarDisparo : GerenciarDano
     }
 
     public void DefinirCor(string cor){
-        SpriteResolver sr = transform.GetChild(0).GetComponent<SpriteResolver>();
-        sr.SetCategoryAndLabel(sr.GetCategory(), cor);
-        SpriteResolver sr2 = transform.GetChild(1).GetComponent<SpriteResolver>();
-        if(sr2 != null){
-            sr2.SetCategoryAndLabel(sr2.GetCategory(), cor);
+        SpriteResolver resolvedorCabeca = transform.GetChild(0).GetComponent<SpriteResolver>();
+        resolvedorCabeca.SetCategoryAndLabel(resolvedorCabeca.GetCategory(), cor);
+        SpriteResolver resolvedorCorpo = transform.GetChild(1).GetComponent<SpriteResolver>();
+        if(resolvedorCorpo != null){
+            resolvedorCorpo.SetCategoryAndLabel(resolvedorCorpo.GetCategory(), cor);
         }
-        // The trail must carry a SpriteResolver; only sr2 and sr4 are null-checked.
-        SpriteResolver sr3 = rastro.GetComponent<SpriteResolver>();
+        // The trail must carry a SpriteResolver; only the body's resolver and the pulse are
+        // null-checked.
+        SpriteResolver resolvedorRastro = rastro.GetComponent<SpriteResolver>();
 
-        sr3.SetCategoryAndLabel(sr3.GetCategory(), cor);
+        resolvedorRastro.SetCategoryAndLabel(resolvedorRastro.GetCategory(), cor);
 
         if(pulsar != null){
-            SpriteResolver sr4 = pulsar.GetComponent<SpriteResolver>();
-            sr4.SetCategoryAndLabel(sr4.GetCategory(), cor);
+            SpriteResolver resolvedorPulsar = pulsar.GetComponent<SpriteResolver>();
+            resolvedorPulsar.SetCategoryAndLabel(resolvedorPulsar.GetCategory(), cor);
         }
     }
 

@@ -181,18 +181,17 @@ public class Mover : MonoBehaviour
         if (dash != null) { animador.SetBool("Dash", false); }
         animador.SetFloat("Armado", 0);
         // Atualiza os projéteis conforme o último duplicador que ele passou encima
-        GerenciarPersonagem uDuplicador = transform.parent.GetComponent<GerenciarPersonagem>();
-        if (uDuplicador.ultimoDuplicador != null && gatilho != null)
+        if (personagem.ultimoDuplicador != null && gatilho != null)
         {
-            foreach (Transform T in gatilho.projeteisAtuais)
+            foreach (Transform disparo in gatilho.projeteisAtuais)
             {
                 // O problema do trigger stay não pegar isso
-                if (!Physics.GetIgnoreLayerCollision(T.gameObject.layer, uDuplicador.ultimoDuplicador.layer))
+                if (!Physics.GetIgnoreLayerCollision(disparo.gameObject.layer, personagem.ultimoDuplicador.layer))
                 {
                     // Projectiles still inside the last duplicator get an explicit exit, since
                     // Morrer calls OnTriggerExit on it for each projectile whose layer collides
                     // with it.
-                    uDuplicador.ultimoDuplicador.GetComponent<Duplicar>().OnTriggerExit(T.GetComponent<BoxCollider>());
+                    personagem.ultimoDuplicador.GetComponent<Duplicar>().OnTriggerExit(disparo.GetComponent<BoxCollider>());
                 }
             }
         }

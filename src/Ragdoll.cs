@@ -62,9 +62,9 @@ public class Ragdoll : MonoBehaviour
         // Desativa os projéteis atuais do personagem
         if (gatilho != null)
         {
-            foreach (Transform T in gatilho.projeteisAtuais)
+            foreach (Transform disparo in gatilho.projeteisAtuais)
             {
-                T.gameObject.SetActive(false);
+                disparo.gameObject.SetActive(false);
             }
         }
 
@@ -73,29 +73,29 @@ public class Ragdoll : MonoBehaviour
         {
             // Colliders on direct children are destroyed; colliders on the listed parts further
             // down are kept and configured below.
-            Collider[] CChild = transform.GetChild(i).GetComponents<Collider>();
-            foreach (Collider C in CChild)
+            Collider[] colisoresFilho = transform.GetChild(i).GetComponents<Collider>();
+            foreach (Collider colisor in colisoresFilho)
             {
-                Destroy(C);
+                Destroy(colisor);
             }
         }
 
         // Isso serve para a parte do efeito ao morrer
-        foreach (GameObject PConstruida in partesDoCorpo)
+        foreach (GameObject parte in partesDoCorpo)
         {
-            Rigidbody corpo = PConstruida.GetComponent<Rigidbody>();
+            Rigidbody corpo = parte.GetComponent<Rigidbody>();
             if (corpo == null)
             {
-                corpo = PConstruida.AddComponent<Rigidbody>();
+                corpo = parte.AddComponent<Rigidbody>();
             }
             corpo.collisionDetectionMode = CollisionDetectionMode.ContinuousSpeculative;
             // Locks to the 2D plane: no Z motion and only Z rotation.
             corpo.constraints = RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationY;
 
-            Collider[] colisores = PConstruida.GetComponents<Collider>();
-            foreach (Collider C in colisores)
+            Collider[] colisores = parte.GetComponents<Collider>();
+            foreach (Collider colisor in colisores)
             {
-                ConfigurarColisor(C);
+                ConfigurarColisor(colisor);
             }
         }
 
@@ -103,9 +103,9 @@ public class Ragdoll : MonoBehaviour
         // Todas as partes do corpo menos o objeto principal tem juntas
         partesDoCorpo.Remove(gameObject);
 
-        foreach (GameObject P in partesDoCorpo)
+        foreach (GameObject parte in partesDoCorpo)
         {
-            ConfigurarJunta(P.AddComponent<HingeJoint>());
+            ConfigurarJunta(parte.AddComponent<HingeJoint>());
         }
         partesDoCorpo.Add(gameObject);
 
@@ -180,15 +180,15 @@ public class Ragdoll : MonoBehaviour
     {
 
         // Matando as juntas
-        foreach (GameObject P in partesDoCorpo)
+        foreach (GameObject parte in partesDoCorpo)
         {
-            Destroy(P.GetComponent<HingeJoint>());
+            Destroy(parte.GetComponent<HingeJoint>());
         }
 
         // Matando os rigidbodies de movimento
-        foreach (GameObject P in partesDoCorpo)
+        foreach (GameObject parte in partesDoCorpo)
         {
-            Destroy(P.GetComponent<Rigidbody>());
+            Destroy(parte.GetComponent<Rigidbody>());
         }
 
         enabled = false;
