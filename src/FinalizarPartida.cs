@@ -93,34 +93,33 @@ public class FinalizarPartida : MonoBehaviour
                     else
                     {
                         // Zerar a velocidade e desativar a gravidade
-                        Rigidbody mover = jogador.GetComponent<Rigidbody>();
-                        if(mover != null)
+                        Rigidbody corpo = jogador.GetComponent<Rigidbody>();
+                        if(corpo != null)
                         {
-                            mover.useGravity = false;
-                            mover.velocity = new Vector3();
-                            mover.angularVelocity = new Vector3();
+                            corpo.useGravity = false;
+                            corpo.velocity = new Vector3();
+                            corpo.angularVelocity = new Vector3();
                         }
                     }
 
                     Olhar olho = jogador.GetComponent<Olhar>();
-                    Mover armas = jogador.GetComponent<Mover>();
-                    Disparar projetil = jogador.GetComponent<Disparar>();
-                    Dash preparando = jogador.GetComponent<Dash>();
-                    Escudo bloqueio;
+                    Mover mover = jogador.GetComponent<Mover>();
+                    Disparar disparar = jogador.GetComponent<Disparar>();
+                    Dash dash = jogador.GetComponent<Dash>();
+                    Escudo escudo;
 
                     // Desativar tudo
                     olho.enabled = false;
-                    armas.enabled = false;
-                    projetil.enabled = false;
-                    preparando = jogador.GetComponent<Dash>();
-                    if (preparando != null)
+                    mover.enabled = false;
+                    disparar.enabled = false;
+                    if (dash != null)
                     {
-                        preparando.enabled = false;
+                        dash.enabled = false;
                     }
-                    bloqueio = jogador.GetComponent<Escudo>();
-                    if (bloqueio != null)
+                    escudo = jogador.GetComponent<Escudo>();
+                    if (escudo != null)
                     {
-                        bloqueio.enabled = false;
+                        escudo.enabled = false;
                     }
 
                 }
@@ -145,9 +144,9 @@ public class FinalizarPartida : MonoBehaviour
                 // Bodies without a Ragdoll are expected to have a Rigidbody.
                 if(personagens.GetChild(j).GetComponent<Ragdoll>() == null)
                 {
-                    Rigidbody mover = personagens.GetChild(j).GetComponent<Rigidbody>();
-                    mover.velocity = new Vector3();
-                    mover.angularVelocity = new Vector3();
+                    Rigidbody corpo = personagens.GetChild(j).GetComponent<Rigidbody>();
+                    corpo.velocity = new Vector3();
+                    corpo.angularVelocity = new Vector3();
                 }
             }
             // Cages are turned on once, matched by the group's name under the object named
