@@ -72,7 +72,7 @@ public class ControlarTutorial : Selectable, ISubmitHandler, ICancelHandler
     /// </summary>
     private void ResetarPersonagem(GameObject objeto)
     {
-        Vector3 posIni = (Vector3)objeto
+        Vector3 posIni = objeto
                         .GetComponent<GerenciarPersonagem>().posicaoPersonagemInicial;
         for (int i = 0; i < objeto.transform.childCount; i++)
         {

@@ -172,7 +172,6 @@ public class GerenciarSelecoes : Selectable
         transicao = Time.timeSinceLevelLoad;
         for(int i = 0; i < transform.childCount; i++)
         {
-            GerenciarPersonagem gerUnico = transform.GetChild(i).GetComponent<GerenciarPersonagem>();
             SelecionarPersonagem seleciona = transform.GetChild(i).GetComponent<SelecionarPersonagem>();
             seleciona.LibertarJogador();
             if(!seleciona.EstadoJogador())
@@ -223,10 +222,9 @@ public class GerenciarSelecoes : Selectable
             // up.
             DestroyImmediate(transform.GetChild(i).GetComponent<SelecionarPersonagem>());
         }
-        GameObject pai = gameObject;
         // The selection root and the planet survive the scene change, and the match scene is the
         // one named after the planet.
-        DontDestroyOnLoad(pai);
+        DontDestroyOnLoad(gameObject);
         GameObject planeta = GameObject.FindGameObjectWithTag("Cenario");
         planeta.tag = "Planeta";
         DontDestroyOnLoad(planeta);

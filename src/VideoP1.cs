@@ -112,7 +112,7 @@ public class VideoP1 : MonoBehaviour
             // Takes the fifth object tagged Disparo, dependent on scene contents and lookup order,
             // and makes the camera follow it.
             GameObject disparoJogador =
-                    GameObject.FindGameObjectsWithTag("Disparo")[4].gameObject;
+                    GameObject.FindGameObjectsWithTag("Disparo")[4];
             cameraAtual.GetComponent<Segue>().Troca(disparoJogador);
             controle.horizontal = -0.01f;
             controle.vertical = 0.0f;
