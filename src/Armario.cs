@@ -25,7 +25,7 @@ public class Armario : MonoBehaviour
             }
         }
     }
-    public int EcontrarPosicaoRoupa(string nome) {
+    public int EncontrarPosicaoRoupa(string nome) {
         for(int i = 0; i < listaRoupas.Count; i++)
         {
             if(listaRoupas[i].name.Equals(nome))

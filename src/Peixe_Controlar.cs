@@ -103,11 +103,11 @@ public class Peixe_Controlar : MonoBehaviour
 
     private void NovaPosicao()
     {
-        Vector3 posAntiga = transform.position;
-        posAntiga.x = Random.Range(esquerda, direita);
-        posAntiga.y = limiteBaixo - tamanho.y * 2.0f;
-        posAntiga.z = -0.3f;
-        transform.position = posAntiga;
+        Vector3 pos = transform.position;
+        pos.x = Random.Range(esquerda, direita);
+        pos.y = limiteBaixo - tamanho.y * 2.0f;
+        pos.z = -0.3f;
+        transform.position = pos;
     }
 
     private void CalcularTamanho()

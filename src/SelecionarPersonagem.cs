@@ -51,7 +51,7 @@ public class SelecionarPersonagem : MonoBehaviour
 			roupa = GetComponent<SpriteLibrary>();
 			posicaoPersonagem = gerente.EncontrarPosicaoPersonagem(roupa.spriteLibraryAsset.name);
 			armarioPersonagem = gerente.armarios.GetChild(posicaoPersonagem).GetComponent<Armario>();
-			posicaoRoupa = armarioPersonagem.EcontrarPosicaoRoupa(roupa.spriteLibraryAsset.name);
+			posicaoRoupa = armarioPersonagem.EncontrarPosicaoRoupa(roupa.spriteLibraryAsset.name);
 			gerentePersonagem = GetComponent<GerenciarPersonagem>();
 			caixaDeSom = GetComponent<AudioSource>();
 			if(revanche)
